@@ -160,7 +160,13 @@ public class GameController : MonoBehaviour
 
     public virtual  void Load()
     {
-
+        if (File.Exists(Application.persistentDataPath + "/playerInfo.dat")) {
+            BinaryFormatter bf = new BinaryFormatter();
+            FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
+            savedState = (Hashtable)bf.Deserialize(file);
+            file.Close();
+            inventory = (UnityScript.Lang.Array)savedState["_Inventory"];
+        }
     }
 
     public virtual  void ClearState()

@@ -34,11 +34,7 @@ namespace UnityEngine
         // The camera tagged "MainCamera".
         public static Camera main
         {
-            get
-            {
-                GameObject camera = GameObject.FindGameObjectWithTag("MainCamera");
-                return camera == null ? null : camera.GetComponent<Camera>();
-            }
+            get { return Engine.Components<Camera>().Find(c => c.gameObject.tag == "MainCamera"); }
         }
     }
 

@@ -30,7 +30,6 @@ namespace UnityEngine
             stopped = false;
             Time.time = 0;
             Application.loadedLevelName = null;
-            Input.axes.Clear();
             GUI.shown.Clear();
         }
 
@@ -76,7 +75,7 @@ namespace UnityEngine
             int index = sceneNames.IndexOf(name);
             if (index < 0)
             {
-                Debug.Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+                Debug.Log("Level '" + name + "' is not in the build");
                 return;
             }
             objects.RemoveAll(o => !kept.Exists(k => Within(o, k)));
