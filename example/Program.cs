@@ -38,9 +38,8 @@ public static class Program
             Frame();
             Input.axes["Fire1"] = 0;
         }
-        else if (line.StartsWith("wait "))
+        else if (line.StartsWith("wait ") && float.TryParse(line.Substring(5), NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
         {
-            float seconds = float.Parse(line.Substring(5), CultureInfo.InvariantCulture);
             for (float t = Engine.step; t <= seconds && !Engine.stopped; t += Engine.step) Frame();
         }
         else if (line.StartsWith("enter ") || line.StartsWith("leave "))

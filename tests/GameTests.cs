@@ -46,7 +46,7 @@ public class GameTests : IDisposable
     [Fact]
     public void BaseSceneKeepsItsObjectsAndLoadsLevel1()
     {
-        Play("BaseScene", "wait 1");
+        Play("BaseScene", "wait soon, wait 1");
         Assert.Contains("GameController loading level Level1", output.ToString());
         Assert.Equal("Level1", Application.loadedLevelName);
         foreach (string kept in new[] { "GameController", "Main Camera", "Camera Target", "Book", "Desk Lamp" })

@@ -162,7 +162,7 @@ public class GameController : MonoBehaviour
     {
         if (File.Exists(Application.persistentDataPath + "/playerInfo.dat")) {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
             savedState = (Hashtable)bf.Deserialize(file);
             file.Close();
             inventory = (UnityScript.Lang.Array)savedState["_Inventory"];
