@@ -53,11 +53,11 @@ public class GameController : MonoBehaviour
     {
         gameWorld.SendMessage("SetCallback", new ActionCallable(() => {
             textController.SetCallback(new ActionCallable(() => {
-                gameWorld.SendMessage("StartAnimation", 1);
+                gameWorld.SendMessage("StartAnimation", ScaleScene.EXPANDING);
             }));
             textController.ShowBits(showTextBit);
         }));
-        gameWorld.SendMessage("StartAnimation", 3);
+        gameWorld.SendMessage("StartAnimation", ScaleScene.CONTRACTING);
     }
 
 
@@ -73,7 +73,7 @@ public class GameController : MonoBehaviour
                 bookAnimator.SetTrigger("Turn previous page");
             bookAudio.Play();
         }));
-        gameWorld.SendMessage("StartAnimation", 3);
+        gameWorld.SendMessage("StartAnimation", ScaleScene.CONTRACTING);
     }
 
 

@@ -23,10 +23,10 @@ public class ScaleScene : MonoBehaviour
     private Behaviour[] behaviors;
     private Renderer[] renderers;
     private int runningState;
-    private int EXPANDED = 0;
-    private int EXPANDING = 1;
-    private int CONTRACTED = 2;
-    private int CONTRACTING = 3;
+    public const int EXPANDED = 0;
+    public const int EXPANDING = 1;
+    public const int CONTRACTED = 2;
+    public const int CONTRACTING = 3;
 
     public virtual  void  backupEnableState()
     {
