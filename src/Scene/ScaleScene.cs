@@ -97,8 +97,8 @@ public class ScaleScene : MonoBehaviour
 
     void enableChildObjects(bool enable)
     {
-        foreach (Transform go in transform)
-            go.gameObject.SetActive(enable ? (bool)savedObjectEnables[go.gameObject.GetInstanceID()] : enable);
+        foreach (Transform child in transform)
+            child.gameObject.SetActive(enable ? (bool)savedObjectEnables[child.gameObject.GetInstanceID()] : enable);
     }
 
     void setAnimationValues(float clock)
